@@ -34,10 +34,10 @@ public class HanoiTime
 		get => seconds;
 		set
 		{
-			// Setting Seconds also overwrites Days and Years; for example 90000 gives seconds 3600
-			// and days 1.
+			// Setting Seconds carries its whole days into Days and recomputes Years; for example
+			// 90000 gives seconds 3600 and one more day.
 			seconds = value % 86400;
-			days = Mathf.FloorToInt(value / 86400);
+			days += Mathf.FloorToInt(value / 86400);
 			years = Mathf.FloorToInt(days / 365);
 		}
 	}
@@ -62,8 +62,6 @@ public class HanoiTime
 
 	public void AddTime(HanoiTime addTime)
 	{
-		// Because Seconds is assigned last, its setter replaces the summed Years and Days with
-		// values from seconds alone, dropping the added days.
 		Years += addTime.Years;
 		Days += addTime.Days;
 		Seconds += addTime.Seconds;

@@ -691,8 +691,8 @@ public class PlayerData
 
         Instance.MoveTimes += Instance.CurrentLevelData.UnSavedElapsedStep;
         Instance.UnlockTimes += Instance.CurrentLevelData.UnSavedUnlockTimes;
-        // Adds the unsaved time to the HanoiTime that the WasteTime getter has just loaded.
-        Instance.WasteTime.AddTime(Instance.CurrentLevelData.UnSavedElapsedTime);
+        // Adds the unsaved time to the saved WasteTime and stores the sum.
+        Instance.WasteTime = Instance.WasteTime.SumTime(Instance.WasteTime, Instance.CurrentLevelData.UnSavedElapsedTime);
 
         Instance.CurrentLevelData.UnSavedReset();
     }

@@ -1653,7 +1653,7 @@ public class UIEvent : MonoBehaviour {
             elapsedStep = 0;
         }
 
-        PlayerData.Instance.WasteTime.AddTime(PlayerData.Instance.CurrentLevelData.UnSavedElapsedTime);
+        PlayerData.Instance.WasteTime = PlayerData.Instance.WasteTime.SumTime(PlayerData.Instance.WasteTime, PlayerData.Instance.CurrentLevelData.UnSavedElapsedTime);
         PlayerData.Instance.CurrentLevelData.UnSavedReset();
 
         Achievement_MaxCombo = PanelAchievement.transform.Find("MaxCombo").gameObject;
