@@ -15,6 +15,15 @@ public class RefSubClass
     }
 }
 
+public class RefClass
+{
+    public int aaa { get; set; }
+    public int bbb { get; set; }
+    public float fff { get; set; }
+    public float faa { get; set; }
+    public RefSubClass subCls { get; set; }
+}
+
 /// <summary>
 /// Test script that fills a RefClass and walks its public properties through reflection.
 /// </summary>
