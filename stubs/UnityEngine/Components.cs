@@ -42,7 +42,6 @@ namespace UnityEngine
 		}
 
 		public void SetColor(string property, Color color) => colors[property] = color;
-		public Color GetColor(string property) => colors.TryGetValue(property, out var c) ? c : new Color(0, 0, 0, 0);
 		public void SetTexture(string property, Texture texture) => textures[property] = texture;
 		public Texture GetTexture(string property) => textures.TryGetValue(property, out var t) ? t : null;
 
