@@ -78,7 +78,7 @@ public static class Host
 		if (words.Length == 0)
 			return;
 		var target = words.Length > 1 ? Find(words[1]) : null;
-		if (target == null && words.Length > 1 && new[] { "click", "tap", "hover", "press" }.Contains(words[0]))
+		if (target == null && words.Length > 1 && new[] { "click", "tap", "hover", "press", "show" }.Contains(words[0]))
 		{
 			Console.WriteLine("no object at " + words[1]);
 			return;
@@ -128,7 +128,7 @@ public static class Host
 				Frames((int)Math.Round(float.Parse(words[1]) / Engine.FrameTime));
 				break;
 			case "show":
-				foreach (var root in words.Length > 1 ? new[] { target }.Where(t => t != null) : SceneManager.GetActiveScene().GetRootGameObjects())
+				foreach (var root in words.Length > 1 ? new[] { target } : SceneManager.GetActiveScene().GetRootGameObjects())
 					Show(root.transform, 0);
 				break;
 			case "add":

@@ -25,10 +25,9 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			var go = original as GameObject ?? (original as Component).gameObject;
-			var copy = go.Clone(null);
-			copy.name = go.name + "(Clone)";
-			return original is GameObject ? copy as T : copy.GetComponent(original.GetType()) as T;
+			var copy = (original as GameObject).Clone(null);
+			copy.name = original.name + "(Clone)";
+			return copy as T;
 		}
 
 		public static void DontDestroyOnLoad(Object target)
