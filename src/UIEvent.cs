@@ -709,6 +709,7 @@ public class UIEvent : MonoBehaviour {
         else
         {
             title = "Good";
+            isPerfect = false;
         }
 
         //check max combo

@@ -93,10 +93,16 @@ public sealed class Game : IDisposable
 		Assert.Equal("Main", Scene);
 	}
 
-	public void SolveLevel3()
+	/// <summary>
+	/// Moves a tower of the given height in the fewest moves.
+	/// </summary>
+	public void Solve(int disks, char from = 'A', char to = 'C', char via = 'B')
 	{
-		foreach (var (from, to) in new[] { ('A', 'C'), ('A', 'B'), ('C', 'B'), ('A', 'C'), ('B', 'A'), ('B', 'C'), ('A', 'C') })
-			Move(from, to);
+		if (disks == 0)
+			return;
+		Solve(disks - 1, from, via, to);
+		Move(from, to);
+		Solve(disks - 1, via, to, from);
 	}
 
 	public void Dispose()

@@ -85,7 +85,7 @@ public class JobTests
 	{
 		using var game = new Game();
 		game.NewGame();
-		game.SolveLevel3();
+		game.Solve(3);
 		game.Run("wait 2");
 		Assert.Equal("UI_CompletedDialog_Title_Perfect_Eng", game.Sprite(Panels + "/CompletedDialog/Title_CompletedDialog"));
 		Assert.Equal("7 / 7", game.Text(Panels + "/CompletedDialog/StepCounter/Counter"));
@@ -103,12 +103,44 @@ public class JobTests
 		game.NewGame();
 		game.Move('A', 'B');
 		game.Move('B', 'A');
-		game.SolveLevel3();
+		game.Solve(3);
 		game.Run("wait 2");
 		Assert.Equal("UI_CompletedDialog_Title_Good_Eng", game.Sprite(Panels + "/CompletedDialog/Title_CompletedDialog"));
 		game.Run("click " + Panels + "/CompletedDialog/ReChallengeBtn");
 		Assert.Equal("1,2,3", game.Stack('A'));
 		Assert.Equal("0/7", game.Text("Canvas/InfoBarContainer/Step/Text"));
+	}
+
+	[Fact]
+	public void AGoodCompletionAfterAPerfectOneInTheSameBoardGivesOnlyGoodRewards()
+	{
+		using var game = new Game(saved =>
+		{
+			saved.UnlockedLevel = saved.CurrentLevel = 10;
+			saved.ContinueGame = true;
+			PlayerPrefs.SetString(saved.GetDataKey(HanoiType.A), "1");
+			PlayerPrefs.SetString(saved.GetDataKey(HanoiType.C), "2,3,4,5,6,7,8,9,10");
+			saved.CurrentLevelData.CompletedDisk = 9;
+			saved.CurrentLevelData.ElapsedStep = 1022;
+		});
+		game.Run("click " + Buttons + "/Continue", "wait 4");
+		game.Move('A', 'C');
+		game.Run("wait 25");
+		Assert.Equal("UI_CompletedDialog_Title_Perfect_Eng", game.Sprite(Panels + "/CompletedDialog/Title_CompletedDialog"));
+
+		game.Run("click " + Panels + "/CompletedDialog/ReChallengeBtn", "wait 4");
+		game.Move('A', 'B');
+		game.Move('B', 'A');
+		game.Solve(10);
+		var styles = new[] { PlayerData.MiscKey.StyleColor, PlayerData.MiscKey.StyleMountain, PlayerData.MiscKey.StyleDisk };
+		var before = styles.Select(PlayerData.Instance.GetStyleCount).ToArray();
+		game.Run("wait 25");
+		Assert.Equal("UI_CompletedDialog_Title_Good_Eng", game.Sprite(Panels + "/CompletedDialog/Title_CompletedDialog"));
+		Assert.True(game.Get<Button>(Panels + "/CompletedDialog/NextChallengeBtn").interactable);
+		var added = styles.Select((style, i) => PlayerData.Instance.GetStyleCount(style) - before[i]).ToArray();
+		Assert.InRange(added[0], 1, 3);
+		Assert.InRange(added[1], 0, 1);
+		Assert.InRange(added[2], 0, 1);
 	}
 
 	[Fact]
