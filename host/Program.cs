@@ -118,7 +118,7 @@ public static class Host
 				for (int i = 1; i <= 10; i++)
 				{
 					var start = new Touch { position = new Vector2(400, 500), rawPosition = new Vector2(400, 500) };
-					var moving = new Touch { position = new Vector2(600 + grow * i / 10, 500), rawPosition = new Vector2(600 + grow * (i - 1) / 10, 500) };
+					var moving = new Touch { position = new Vector2(600 + grow * i / 10, 500), rawPosition = new Vector2(600 + grow * i / 10, 500), deltaPosition = new Vector2(grow / 10, 0) };
 					Input.touches = new[] { start, moving };
 					Frames(1);
 				}

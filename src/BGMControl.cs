@@ -75,9 +75,8 @@ public class BGMControl : MonoBehaviour
 		if(bgm.clip == null)
 			return;
 		
-		// Adds the fixed timestep, not the frame delta, so the counted time drifts from real
-		// playback when the two differ.
-		playedLength += Time.fixedDeltaTime;
+		// Counts the frame time, so the counted time follows real playback.
+		playedLength += Time.deltaTime;
 		
 		if(playedLength >= bgm.clip.length)
 		{

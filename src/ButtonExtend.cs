@@ -38,8 +38,8 @@ public class ButtonExtend : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 				OnPress.Invoke();
 			}
 				
-			// Counts fixedDeltaTime per rendered frame, so the repeat rate depends on frame rate.
-			elapsedTime += Time.fixedDeltaTime;
+			// Counts the frame time, so the repeat rate does not depend on frame rate.
+			elapsedTime += Time.deltaTime;
 		}
 	}
 	#endregion Unity event function

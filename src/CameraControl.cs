@@ -55,8 +55,8 @@ public class CameraControl : MonoBehaviour
 	#region Custom funciton
 	private void InputAnalysis()
 	{	
-		// Pinch: zoom follows the change in distance from the touch start points to the current
-		// ones, scaled by 0.001.
+		// Pinch: zoom follows the change in distance from the previous frame's touch points to the
+		// current ones, scaled by 0.001.
 		if(Input.touchCount > 1)
 		{
 			inPress = false;
@@ -65,16 +65,21 @@ public class CameraControl : MonoBehaviour
 			SuperDebug.Log4GUI(SuperDebug.Info("RawPosition[0]", Input.touches[0].rawPosition), SuperDebug.Info("RawPosition[1]", Input.touches[1].rawPosition));
 			SuperDebug.Log4GUI(SuperDebug.Info("deltaPosition[0]", Input.touches[0].deltaPosition), SuperDebug.Info("deltaPosition[1]", Input.touches[1].deltaPosition));
 
-			float prevTouchesDistance = Vector2.Distance(Input.touches[0].rawPosition, Input.touches[1].rawPosition);
+			float prevTouchesDistance = Vector2.Distance(Input.touches[0].position - Input.touches[0].deltaPosition, Input.touches[1].position - Input.touches[1].deltaPosition);
 			float touchesDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
 
 			Camera.main.transform.position += Vector3.forward * (touchesDistance - prevTouchesDistance) * 0.001f;
 		}
 		else
 		{
-			// Mouse input over UI is ignored so UI drags don't orbit the view.
+			// Mouse input over UI is ignored so UI drags don't orbit the view; a release there still
+			// ends the press.
 			if(EventSystem.current.IsPointerOverGameObject())
+			{
+				if(Input.GetMouseButtonUp(0))
+					inPress = false;
 				return;
+			}
 		
 			if(Input.mouseScrollDelta.y != 0)
 				Camera.main.transform.position += Vector3.forward * Input.mouseScrollDelta.y;

@@ -583,7 +583,6 @@ public class Main : MonoBehaviour {
 		// Each RecoveringEnergy call adds 3 until 9000 is reached, then CancelInvoke stops every
 		// repeating call of that name.
 		InvokeRepeating("RecoveringEnergy", 0f, 0.001f);
-		InvokeRepeating("RecoveringEnergy", 0f, 0.001f);
 	}
 	private void RecoveringEnergy()
 	{
@@ -830,7 +829,7 @@ public class Main : MonoBehaviour {
 				{
 					UnlockDisk();
 				}
-				else
+				else if (currentDiskMat.name.Contains(DiskMaterialLock.name))
 				{
 					PlayerData.Instance.CurrentLevelData.LockedStack = stack;
 				}

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class PlayerData
 {
@@ -194,8 +195,8 @@ public class PlayerData
     /// </summary>
     private string GetColorString(Color color)
     {
-        return color.r.ToString() + "," + color.g.ToString()
-            + "," + color.b.ToString() + "," + color.a.ToString();
+        return color.r.ToString(CultureInfo.InvariantCulture) + "," + color.g.ToString(CultureInfo.InvariantCulture)
+            + "," + color.b.ToString(CultureInfo.InvariantCulture) + "," + color.a.ToString(CultureInfo.InvariantCulture);
     }
 
     private Color colorA;
@@ -211,7 +212,7 @@ public class PlayerData
         get{
             string colorStr = PlayerPrefs.GetString(MiscKey.StyleColorA.ToString(),"0.372549,0.372549,0.372549,1");
             string[] array = colorStr.Split(',');
-            colorA = new Color(float.Parse(array[0]), float.Parse(array[1]), float.Parse(array[2]), float.Parse(array[3]));
+            colorA = new Color(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture), float.Parse(array[2], CultureInfo.InvariantCulture), float.Parse(array[3], CultureInfo.InvariantCulture));
             return colorA;
         }
     }
@@ -228,7 +229,7 @@ public class PlayerData
         {
             string colorStr = PlayerPrefs.GetString(MiscKey.StyleColorB.ToString(), "0.6102941,0.4477553,0.157061,1");
             string[] array = colorStr.Split(',');
-            colorB = new Color(float.Parse(array[0]), float.Parse(array[1]), float.Parse(array[2]), float.Parse(array[3]));
+            colorB = new Color(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture), float.Parse(array[2], CultureInfo.InvariantCulture), float.Parse(array[3], CultureInfo.InvariantCulture));
             return colorB;
         }
     }
@@ -245,7 +246,7 @@ public class PlayerData
         {
             string colorStr = PlayerPrefs.GetString(MiscKey.StyleColorC.ToString(), "0.7411765,0.5019608,0.8078431,1");
             string[] array = colorStr.Split(',');
-            colorC = new Color(float.Parse(array[0]), float.Parse(array[1]), float.Parse(array[2]), float.Parse(array[3]));
+            colorC = new Color(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture), float.Parse(array[2], CultureInfo.InvariantCulture), float.Parse(array[3], CultureInfo.InvariantCulture));
             return colorC;
         }
     }
@@ -549,8 +550,8 @@ public class PlayerData
     }
     /// <summary>
     /// Returns the first threshold strictly above the current value. For example, a combo of 12
-    /// against {5,10,20,...} gives 20, and a combo of 0 gives 5. A value above the last threshold
-    /// returns the last threshold. Stacks must be non-empty and ascending.
+    /// against {5,10,20,...} gives 20, and a combo of 0 gives 5. A value at or above the last
+    /// threshold returns the last threshold. Stacks must be non-empty and ascending.
     /// </summary>
     private int GetAchievementTarget(int achievementValue, int[] stack)
     {
@@ -563,7 +564,7 @@ public class PlayerData
                 break;
             }
         }
-        if (achievementValue > stack[stack.Length - 1])
+        if (achievementValue >= stack[stack.Length - 1])
         {
             target = stack[stack.Length - 1];
         }
@@ -572,13 +573,13 @@ public class PlayerData
 
     /// <summary>
     /// Minimum move count for a tower of CurrentLevel disks, 2^n - 1. For example, level 3 gives 7
-    /// and level 10 gives 1023.
+    /// and level 10 gives 1023; from level 31 on it is held at int.MaxValue.
     /// </summary>
     public int BestStep
     {
         get
         {
-            return (int)Mathf.Pow(2, CurrentLevel) - 1;
+            return (int)System.Math.Min(System.Math.Pow(2, CurrentLevel) - 1, int.MaxValue);
         }
     }
 

@@ -1114,8 +1114,8 @@ public class UIEvent : MonoBehaviour {
             if (CurrentVisablePanel)
             {
                 // The closed panel is remembered so that a back-to-menu dialog opened next can
-                // return to it on cancel.
-                PreviousPanel = CurrentVisablePanel;
+                // return to it on cancel; a panel that was already hidden leaves none.
+                PreviousPanel = CurrentVisablePanel.activeSelf ? CurrentVisablePanel : null;
                 CurrentVisablePanel.SetActive(false);
             }
             PanelContainer.SetActive(false);

@@ -1,6 +1,8 @@
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -224,11 +226,13 @@ public class JobTests
 		using var game = new Game(saved =>
 		{
 			saved.MaxCombo = 12;
+			saved.PrefectCompleted = 50;
 			saved.MoveTimes = 150;
 			saved.WasteTime = new HanoiTime { Days = 2, Seconds = 100 };
 		});
 		game.Run("click " + Buttons + "/Achievement", "wait 4");
 		Assert.Equal("12 / 20", game.Text(Panels + "/Achievement/MaxCombo/Level"));
+		Assert.Equal("50 / 50", game.Text(Panels + "/Achievement/PerfectCompleted/Level"));
 		Assert.Equal("150 / 200", game.Text(Panels + "/Achievement/MoveTimes/Level"));
 		Assert.Equal("2 / 30", game.Text(Panels + "/Achievement/WasteTime/Level"));
 		Assert.Equal(0.75f, game.Fill(Panels + "/Achievement/MoveTimes/Fill"));
@@ -259,18 +263,25 @@ public class JobTests
 	{
 		using var game = new Game(saved => { saved.UnlockedLevel = 4; saved.Difficulty = 1; });
 		game.NewGame();
+		game.Move('A', 'C');
 		game.Run("wait 60");
 		Assert.InRange(game.Fill(Buttons + "/Energy/Value"), 0.6f, 0.7f);
 		game.Run("wait 61");
 		var level = PlayerData.Instance.CurrentLevelData;
 		Assert.Equal(level.UnlockStack.stackZone, GameObject.Find("UnlockArrow").transform.parent);
 		Assert.EndsWith("DiskLock (Instance)", level.LockedDisk.GetComponent<MeshRenderer>().material.name);
+
+		// Another disk moved meanwhile leaves the lock on its disk, also after Continue.
+		game.Move('A', 'B');
+		game.Run("click " + Buttons + "/BackMainMenu/Button", "click " + Panels + "/BackToMenu/Btn_Ok", "wait 1", "click " + Buttons + "/Continue", "wait 4");
+		level = PlayerData.Instance.CurrentLevelData;
+		Assert.Equal(1, level.LockedDisk.GetComponent<Disk>().Index);
 		char from = level.LockedStack.name[5], to = level.UnlockStack.name[5];
 		game.Move(from, to);
 		Assert.False(level.DiskLocked);
 		Assert.Equal(1, PlayerData.Instance.ForzenBall + PlayerData.Instance.RecoverBall);
 		float refilling = level.CurrentEnergy;
-		game.Run("wait 5");
+		game.Run("wait 8");
 		Assert.True(level.CurrentEnergy > refilling + 1000);
 	}
 
@@ -317,7 +328,19 @@ public class JobTests
 		});
 		game.NewGame();
 		var colour = PlayerData.Instance.ColorA;
-		game.Run("click " + Buttons + "/StyleColor/Button", "click " + Buttons + "/StyleDisk/Button", "click " + Buttons + "/StyleMountain/Button");
+		// On a device whose decimal separator is a comma, the colours still read back as saved.
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("") { NumberFormat = { NumberDecimalSeparator = ",", NumberGroupSeparator = "." } };
+		try
+		{
+			game.Run("click " + Buttons + "/StyleColor/Button", "click " + Buttons + "/StyleDisk/Button", "click " + Buttons + "/StyleMountain/Button");
+			Assert.Equal(1, PlayerData.Instance.ColorA.a);
+			Assert.InRange(PlayerData.Instance.ColorC.g, 0, 1);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 		Assert.NotEqual(colour, PlayerData.Instance.ColorA);
 		Assert.NotEqual(0, PlayerData.Instance.StyleDiskValue);
 		Assert.NotEqual(0, PlayerData.Instance.StyleMountainValue);
@@ -334,6 +357,17 @@ public class JobTests
 		using var game = new Game();
 		game.NewGame();
 		var camera = game.Find("Main Camera").transform;
+		// A press on the board released over a button ends there: a later mouse move turns nothing.
+		Input.mousePosition = new Vector3(500, 500, 0);
+		Input.SetMouseButton(true, false);
+		Engine.Frame();
+		EventSystem.current.pointerOverUI = true;
+		Input.SetMouseButton(false, true);
+		Engine.Frame();
+		EventSystem.current.pointerOverUI = false;
+		Input.mousePosition += new Vector3(100, 0, 0);
+		Engine.Frame();
+		Assert.Equal(0, game.Find("Hanoi/Plates").transform.localEulerAngles.y);
 		game.Run("drag 100 -1000");
 		Assert.Equal(310, game.Find("Hanoi/Plates").transform.localEulerAngles.y, 3);
 		Assert.Equal(20, camera.position.y);

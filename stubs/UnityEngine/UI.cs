@@ -42,7 +42,8 @@ namespace UnityEngine.EventSystems
 		public static EventSystem current { get; } = new EventSystem();
 
 		/// <summary>
-		/// Set by the host while the pointer is over a UI object.
+		/// True while the pointer is over a UI object; the host's commands keep it off the UI, a
+		/// test may set it.
 		/// </summary>
 		public bool pointerOverUI;
 
