@@ -117,8 +117,9 @@ public static class Host
 				float grow = float.Parse(words[1]);
 				for (int i = 1; i <= 10; i++)
 				{
-					var start = new Touch { position = new Vector2(400, 500), rawPosition = new Vector2(400, 500) };
-					var moving = new Touch { position = new Vector2(600 + grow * i / 10, 500), rawPosition = new Vector2(600 + grow * i / 10, 500), deltaPosition = new Vector2(grow / 10, 0) };
+					Vector2 still = new Vector2(400, 500), moved = new Vector2(600 + grow * i / 10, 500);
+					var start = new Touch { position = still, rawPosition = still };
+					var moving = new Touch { position = moved, rawPosition = moved, deltaPosition = new Vector2(grow / 10, 0) };
 					Input.touches = new[] { start, moving };
 					Frames(1);
 				}

@@ -198,7 +198,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime => Engine.FrameTime;
-		public static float fixedDeltaTime => Engine.FrameTime;
 		public static float time => (float)Engine.now;
 		public static float realtimeSinceStartup => (float)Engine.now;
 	}
