@@ -49,8 +49,8 @@ public class LevelData
 	{
 		get
 		{
-			// Energy defaults to 9000 when no value has been saved.
-			currentEnergy = PlayerPrefs.GetFloat(PlayerData.Instance.GetDataKey(PlayerData.InfoBarKey.CurrentEnergy), 9000);
+			// Energy defaults to FullEnergy when no value has been saved.
+			currentEnergy = PlayerPrefs.GetFloat(PlayerData.Instance.GetDataKey(PlayerData.InfoBarKey.CurrentEnergy), PlayerData.FullEnergy);
 			return currentEnergy;
 		}
 		set

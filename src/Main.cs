@@ -430,13 +430,11 @@ public class Main : MonoBehaviour {
 		// active.
 		if (PlayerData.Instance.Difficulty == 1 && !PlayerData.Instance.EnergyForzen)
 		{
-			// Integer division when CurrentEnergy is an integer type: fill only reaches 0 or 1
-			// here, unlike InitHardMode which divides by 9000f. Energy runs from 9000 down, one
-			// unit per tick.
-			Energy.fillAmount = PlayerData.Instance.CurrentLevelData.CurrentEnergy / 9000;
+			// Energy runs from FullEnergy down, one unit per tick.
+			Energy.fillAmount = PlayerData.Instance.CurrentLevelData.CurrentEnergy / PlayerData.FullEnergy;
 			if (Energy.fillAmount <= 0)
 			{
-				PlayerData.Instance.CurrentLevelData.CurrentEnergy = 9000;
+				PlayerData.Instance.CurrentLevelData.CurrentEnergy = PlayerData.FullEnergy;
 				UIEventScript.ShowAccidentPanel();
 			}
 	
@@ -566,7 +564,7 @@ public class Main : MonoBehaviour {
 	public void RecoverEnergy()
 	{
 		// Already full: no sound and no recovery timer are started.
-		if (PlayerData.Instance.CurrentLevelData.CurrentEnergy >= 9000)
+		if (PlayerData.Instance.CurrentLevelData.CurrentEnergy >= PlayerData.FullEnergy)
 		{
 			return;
 		}
@@ -580,7 +578,7 @@ public class Main : MonoBehaviour {
 		Audio_Recover.volume = PlayerData.Instance.SoundVolume;
 		Audio_Recover.Play();
 		
-		// Each RecoveringEnergy call adds 3 until 9000 is reached, then CancelInvoke stops every
+		// Each RecoveringEnergy call adds 3 until FullEnergy is reached, then CancelInvoke stops every
 		// repeating call of that name.
 		InvokeRepeating("RecoveringEnergy", 0f, 0.001f);
 	}
@@ -588,9 +586,9 @@ public class Main : MonoBehaviour {
 	{
 		// 30 / 10 is integer arithmetic and equals 3.
 		PlayerData.Instance.CurrentLevelData.CurrentEnergy += (30 / 10);
-		if (PlayerData.Instance.CurrentLevelData.CurrentEnergy >= 9000)
+		if (PlayerData.Instance.CurrentLevelData.CurrentEnergy >= PlayerData.FullEnergy)
 		{
-			PlayerData.Instance.CurrentLevelData.CurrentEnergy = 9000;
+			PlayerData.Instance.CurrentLevelData.CurrentEnergy = PlayerData.FullEnergy;
 			PlayerData.Instance.EnergyRecovering = false;
 			CancelInvoke("RecoveringEnergy");
 		}
@@ -689,7 +687,7 @@ public class Main : MonoBehaviour {
 			PlayerData.Instance.CurrentLevelData.CompletedDisk = 0;
 			PlayerData.Instance.CurrentLevelData.ElapsedStep = 0;
 			PlayerData.Instance.CurrentLevelData.ElapsedTime.Reset();
-			PlayerData.Instance.CurrentLevelData.CurrentEnergy = 9000;	// 90s on HardMode
+			PlayerData.Instance.CurrentLevelData.CurrentEnergy = PlayerData.FullEnergy;	// 90s on HardMode
 			PlayerData.Instance.CurrentLevelData.DiskLocked = false;
 			Energy.fillAmount = 1;
 
@@ -728,7 +726,7 @@ public class Main : MonoBehaviour {
 		if (isActive)
 		{
 			// Float division here, so a resumed partial energy shows correctly.
-			Energy.Find("Value").GetComponent<Image>().fillAmount = PlayerData.Instance.CurrentLevelData.CurrentEnergy / 9000f;
+			Energy.Find("Value").GetComponent<Image>().fillAmount = PlayerData.Instance.CurrentLevelData.CurrentEnergy / PlayerData.FullEnergy;
 		}
 		else
 		{

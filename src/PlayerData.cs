@@ -159,11 +159,11 @@ public class PlayerData
     {
         if (value < min)
         {
-            value = 0;
+            value = min;
         }
         if (value > max)
         {
-            value = 99;
+            value = max;
         }
         return value;
     }

@@ -1365,17 +1365,17 @@ public class UIEvent : MonoBehaviour {
     public void Event_OnClick_Level(int value)
     {
         // The level is read back from the label, which always holds the last accepted value, and
-        // is held within 3..64.
+        // is held within MinLevel..MaxLevel.
         int requireLevel = int.Parse(LevelText.text) + value;
 
-        if (requireLevel < 3)
+        if (requireLevel < PlayerData.MinLevel)
         {
-            requireLevel = 3;
+            requireLevel = PlayerData.MinLevel;
         }
 
-        if (requireLevel > 64)
+        if (requireLevel > PlayerData.MaxLevel)
         {
-            requireLevel = 64;
+            requireLevel = PlayerData.MaxLevel;
         }
 
         // Levels above UnlockedLevel can be browsed and show the lock icon. Ok will not commit
