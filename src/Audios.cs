@@ -51,7 +51,7 @@ public class Audios
 		// Looks up an existing child by resourceName, but new objects are named loadedName, so a
 		// source created with a different loadedName is never found here and a new one is made on
 		// each call.
-		var audio = audiosContainer.transform.Find(resourceName.ToString());
+		var audio = audiosContainer.transform.Find(resourceName);
 
 		if(audio != null)
 			return audio.GetComponent<AudioSource>();

@@ -59,12 +59,8 @@ public class HanoiStack : Stack
 
 	public GameObject HanoiPeek()
 	{
-		GameObject peeker = null;
-
 		// Peek on an empty Stack throws, unlike HanoiPop, which returns null.
-		peeker = Peek() as GameObject;
-
-		return peeker;
+		return Peek() as GameObject;
 	}
 	
 	public bool HanoiPush(GameObject disk, Material material, bool processDisk = true)

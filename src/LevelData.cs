@@ -121,7 +121,7 @@ public class LevelData
 		get
 		{
 			// Stored as an int: any nonzero value means locked.
-			diskLocked = PlayerPrefs.GetInt(PlayerData.Instance.GetDataKey(PlayerData.MiscKey.DiskLocked), 0) == 0 ? false : true;
+			diskLocked = PlayerPrefs.GetInt(PlayerData.Instance.GetDataKey(PlayerData.MiscKey.DiskLocked), 0) != 0;
 			return diskLocked;
 		}
 		set

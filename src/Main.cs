@@ -1043,7 +1043,7 @@ public class Main : MonoBehaviour {
 	private void PillarInit(ref GameObject zone) {
 		// Plate scale = level × 0.1 + 0.3, matching the largest disk, whose scale is diskId × 0.1
 		// + 0.3.
-		Vector3 scale = Vector3.one * (float)PlayerData.Instance.CurrentLevel * sizeStep;
+		Vector3 scale = Vector3.one * PlayerData.Instance.CurrentLevel * sizeStep;
 		scale = new Vector3(scale.x + baseDiskSize, scale.y + baseDiskSize, 1);
 		Transform BasePlate = zone.transform.Find("BasePlate");
 		BasePlate.GetComponent<Renderer>().material.SetColor("_EmissionColor", PlayerData.Instance.GetZoneColor(zone.name));
@@ -1204,7 +1204,7 @@ public class Main : MonoBehaviour {
 		}
 		DiskMaterial.SetTexture("_EmissionMap", tex);
 
-		GameObject newDisk = Instantiate(OraginalDisk) as GameObject;
+		GameObject newDisk = Instantiate(OraginalDisk);
 		stack.HanoiPush(newDisk, DiskMaterial);
 		newDisk.transform.localPosition = new Vector3();
 		newDisk.transform.localEulerAngles = new Vector3(-90, 180, 0);

@@ -621,7 +621,7 @@ public class PlayerData
     {
         get
         {
-            continueGame = PlayerPrefs.GetInt(MiscKey.ContinueGame.ToString(),0) == 1 ? true : false;
+            continueGame = PlayerPrefs.GetInt(MiscKey.ContinueGame.ToString(),0) == 1;
             return continueGame;
         }
         set

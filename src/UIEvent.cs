@@ -570,7 +570,7 @@ public class UIEvent : MonoBehaviour {
         // The fill is the ratio of current progress to target. For example, 30 of 120 gives 0.25.
         // The Image clamps fillAmount into 0..1, so progress past the target shows a full bar
         // while the label still shows the real numbers.
-        fill.fillAmount = (float)currentCompleted / (float)completedTarget;
+        fill.fillAmount = (float)currentCompleted / completedTarget;
         Text level = achievementType.transform.Find("Level").GetComponent<Text>();
         level.text = currentCompleted.ToString() + " / " + completedTarget.ToString();
     }
@@ -781,7 +781,7 @@ public class UIEvent : MonoBehaviour {
         // This is the star fill for a move count above the best. It loses one full star per
         // BestStep of excess: 12 moves against a best of 10 gives 1 - 2/10 = 0.8, and 20 against
         // 10 gives 0.
-        CounterImage.fillAmount = 1 - (float)((float)counterValue - (float)bestValue) / (float)bestValue;
+        CounterImage.fillAmount = 1 - ((float)counterValue - bestValue) / bestValue;
     }
 
     /// <summary>
@@ -829,13 +829,13 @@ public class UIEvent : MonoBehaviour {
             // This sets the final star level. Above the best, each BestStep of excess loses a full
             // star, so 15 moves against 10 gives 0.5. At or below the best, the fill is moves /
             // best, so 10 against 10 gives 1.
-            if ((float)PlayerData.Instance.CurrentLevelData.ElapsedStep / (float)PlayerData.Instance.BestStep > 1)
+            if ((float)PlayerData.Instance.CurrentLevelData.ElapsedStep / PlayerData.Instance.BestStep > 1)
             {
-                CounterImage.fillAmount = 1 - (float)(animationElapsedStep - PlayerData.Instance.BestStep) / (float)PlayerData.Instance.BestStep;
+                CounterImage.fillAmount = 1 - (float)(animationElapsedStep - PlayerData.Instance.BestStep) / PlayerData.Instance.BestStep;
             }
             else
             {
-                CounterImage.fillAmount = (float)animationElapsedStep / (float)PlayerData.Instance.BestStep;
+                CounterImage.fillAmount = (float)animationElapsedStep / PlayerData.Instance.BestStep;
             }
 
             #region StyleColor AddProcess
@@ -2023,9 +2023,8 @@ public class UIEvent : MonoBehaviour {
         }
         PlayerData.Instance.StyleDiskValue = random;
 
-        int randomID = random;
-        Mesh randomBasePlateMesh = Resources.Load("Meshes/BasePlate_" + randomID, typeof(Mesh)) as Mesh;
-        Mesh randomDiskMesh = Resources.Load("Meshes/Disk_" + randomID, typeof(Mesh)) as Mesh;
+        Mesh randomBasePlateMesh = Resources.Load("Meshes/BasePlate_" + random, typeof(Mesh)) as Mesh;
+        Mesh randomDiskMesh = Resources.Load("Meshes/Disk_" + random, typeof(Mesh)) as Mesh;
 
         //name error return backup mesh
         if (randomBasePlateMesh == null)
@@ -2044,9 +2043,9 @@ public class UIEvent : MonoBehaviour {
         MainScript.BasePlateInit();
 
         //reset all basePlate,Disk;
-        ResetZoneStyle(MainScript.AZone, randomID, randomBasePlateMesh, randomDiskMesh);
-        ResetZoneStyle(MainScript.BZone, randomID, randomBasePlateMesh, randomDiskMesh);
-        ResetZoneStyle(MainScript.CZone, randomID, randomBasePlateMesh, randomDiskMesh);
+        ResetZoneStyle(MainScript.AZone, random, randomBasePlateMesh, randomDiskMesh);
+        ResetZoneStyle(MainScript.BZone, random, randomBasePlateMesh, randomDiskMesh);
+        ResetZoneStyle(MainScript.CZone, random, randomBasePlateMesh, randomDiskMesh);
 
         //set count
         PlayerData.MiscKey type = PlayerData.MiscKey.StyleDisk;
