@@ -124,13 +124,13 @@ public class CameraControl : MonoBehaviour
 
 		// The far limit scales with level but is never nearer than -15; for example level 32 gives
 		// -25 and level 16 gives -12.5, capped to -15.
-		float aMin = -25.0f * (PlayerData.Instance.CurrentLevel / 32.0f);
-		if(aMin > -15.0f)
-			aMin = -15.0f;
+		float minZ = -25.0f * (PlayerData.Instance.CurrentLevel / 32.0f);
+		if(minZ > -15.0f)
+			minZ = -15.0f;
 		
-		if(Camera.main.transform.position.z < aMin)
+		if(Camera.main.transform.position.z < minZ)
 		{
-			Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y, aMin);
+			Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y, minZ);
 		}
 	}
 	#endregion Custom funciton

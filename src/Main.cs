@@ -460,7 +460,7 @@ public class Main : MonoBehaviour {
 		// The cast binds to realtimeSinceStartup before the multiply, so the seed changes only
 		// once per whole second.
 		System.Random random = new System.Random((int)Time.realtimeSinceStartup * 10000);
-		LockStackPool[] lockStackPoolPool = {
+		LockStackPool[] lockStackPools = {
 			new LockStackPool(PlayerData.Instance.CurrentLevelData.StackA, PlayerData.Instance.CurrentLevelData.StackB),
 			new LockStackPool(PlayerData.Instance.CurrentLevelData.StackA, PlayerData.Instance.CurrentLevelData.StackC),
 			new LockStackPool(PlayerData.Instance.CurrentLevelData.StackB, PlayerData.Instance.CurrentLevelData.StackA),
@@ -481,8 +481,8 @@ public class Main : MonoBehaviour {
 			{
 				// The scope is from min to max - 1.
 				int randomIdx = random.Next(0, 6);
-				PlayerData.Instance.CurrentLevelData.LockedStack = lockStackPoolPool[randomIdx].LockedStack;
-				PlayerData.Instance.CurrentLevelData.UnlockStack = lockStackPoolPool[randomIdx].UnlockStack;
+				PlayerData.Instance.CurrentLevelData.LockedStack = lockStackPools[randomIdx].LockedStack;
+				PlayerData.Instance.CurrentLevelData.UnlockStack = lockStackPools[randomIdx].UnlockStack;
 			}
 		}
 

@@ -54,19 +54,19 @@ public class ReflectionTest : MonoBehaviour {
     /// </summary>
     public string SerializeToJson(System.Type type, object dataInstance)
     {
-        PropertyInfo[] fieldInfos = type.GetProperties();
-        for (int i = 0; i < fieldInfos.Length; ++i)
+        PropertyInfo[] propertyInfos = type.GetProperties();
+        for (int i = 0; i < propertyInfos.Length; ++i)
         {
             Debug.Log(
-                fieldInfos[i].Name + " : " + 
-                fieldInfos[i].GetValue(dataInstance, null) + "   " +
-                fieldInfos[i].PropertyType + "   "+
-                fieldInfos[i].PropertyType.IsPrimitive);
+                propertyInfos[i].Name + " : " + 
+                propertyInfos[i].GetValue(dataInstance, null) + "   " +
+                propertyInfos[i].PropertyType + "   "+
+                propertyInfos[i].PropertyType.IsPrimitive);
             // Properties of non-primitive types, such as subCls, are walked with their own runtime
             // value as the instance.
-            if (fieldInfos[i].PropertyType.IsPrimitive == false)
+            if (propertyInfos[i].PropertyType.IsPrimitive == false)
             {
-                SerializeToJson(fieldInfos[i].PropertyType, fieldInfos[i].GetValue(dataInstance, null));
+                SerializeToJson(propertyInfos[i].PropertyType, propertyInfos[i].GetValue(dataInstance, null));
             }
         }
         return string.Empty;

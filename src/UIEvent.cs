@@ -1034,9 +1034,9 @@ public class UIEvent : MonoBehaviour {
 
     private void OptionPanelTitleProcess(string type)
     {
-        Image imageSound = PanelOptions.transform.Find("ItemTitle/Title_" + type).GetComponent<Image>();
-        imageSound.sprite = Resources.Load("Texture/UI/UI_Options_Title_" + LanguageType + "_" + type, typeof(Sprite)) as Sprite;
-        imageSound.SetNativeSize();
+        Image imageTitle = PanelOptions.transform.Find("ItemTitle/Title_" + type).GetComponent<Image>();
+        imageTitle.sprite = Resources.Load("Texture/UI/UI_Options_Title_" + LanguageType + "_" + type, typeof(Sprite)) as Sprite;
+        imageTitle.SetNativeSize();
     }
 
     public void SetRollLocked(bool locked)
@@ -1494,7 +1494,7 @@ public class UIEvent : MonoBehaviour {
     {
         string imageName = string.Empty;
         string languageName = string.Empty;
-        string diffyiculty = string.Empty;
+        string languageTypeName = string.Empty;
 
         switch (PlayerData.Instance.Language)
         {
@@ -1511,17 +1511,17 @@ public class UIEvent : MonoBehaviour {
         switch (value)
         {
             case 0:
-                diffyiculty = "English";
+                languageTypeName = "English";
                 break;
             case 1:
-                diffyiculty = "Chinese";
+                languageTypeName = "Chinese";
                 break;
             default:
                 break;
         }
 
         // For example, value 1 with language 0 loads Texture/UI/UI_Options_Language_E_Chinese.
-        imageName = "Texture/UI/UI_Options_Language_" + languageName + "_" + diffyiculty;
+        imageName = "Texture/UI/UI_Options_Language_" + languageName + "_" + languageTypeName;
 
         LanguageTypeImage.sprite = Resources.Load(imageName, typeof(Sprite)) as Sprite;
         LanguageTypeImage.SetNativeSize();
@@ -1531,7 +1531,7 @@ public class UIEvent : MonoBehaviour {
     {
         string imageName = string.Empty;
         string languageName = string.Empty;
-        string diffyiculty = string.Empty;
+        string difficultyName = string.Empty;
 
         switch (PlayerData.Instance.Language)
         {
@@ -1548,16 +1548,16 @@ public class UIEvent : MonoBehaviour {
         switch (value)
         {
             case 0:
-                diffyiculty = "Normal";
+                difficultyName = "Normal";
                 break;
             case 1:
-                diffyiculty = "Hard";
+                difficultyName = "Hard";
                 break;
             default:
                 break;
         }
 
-        imageName = "Texture/UI/UI_Options_Difficulty_" + languageName + "_" + diffyiculty;
+        imageName = "Texture/UI/UI_Options_Difficulty_" + languageName + "_" + difficultyName;
 
         DifficultyTypeImage.sprite = Resources.Load(imageName, typeof(Sprite)) as Sprite;
         DifficultyTypeImage.SetNativeSize();
@@ -1930,9 +1930,9 @@ public class UIEvent : MonoBehaviour {
     /// Slot 1 is the largest and fully opaque, and slots 2 and 3 shrink and fade. All three slots
     /// share y 213.
     /// </summary>
-    private void ResizeRankBtn(int type ,Button btn)
+    private void ResizeRankBtn(int slot ,Button btn)
     {
-        switch (type)
+        switch (slot)
         {
             case 1:
                 btn.transform.localPosition = new Vector3(161, 213, 0);
